@@ -1,0 +1,116 @@
+/*
+ * Fetches ad configuration once at startup and applies it to the AdManager object in the scene.
+ * Start keeps this object across scene loads, finds Preferences, and begins the request. A
+ * coroutine waits for the response and hands the split text to Load. Load copies recognised
+ * key/value pairs into AdManager fields, copies the full-version flag from Preferences, and
+ * finally calls AdManager.Load.
+ */
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class ServerData : MonoBehaviour
+{
+	Preferences mPreferences;
+
+	public ServerData()
+	{
+	}
+
+	public virtual void Start()
+	{
+		DontDestroyOnLoad(this);
+		mPreferences = ((Preferences)GameObject.Find("Preferences").GetComponent(typeof(Preferences)));
+		GetAdsFlag();
+	}
+	void GetAdsFlag()
+	{
+		WWW request = new WWW("https://www.apps.example/admin/getData.php?id=2");
+		StartCoroutine(GetAdsFlagCoroutine(request));
+	}
+	IEnumerator GetAdsFlagCoroutine(WWW request)
+	{
+		yield return request;
+		string[] input = new string[]{"-:-"};
+		// Entries are separated by "-:-" and each entry splits into key and value on "-;-". For
+		// example, "bannerID-;-abc-:-useBanners-;-on" sets the banner ID to "abc" and enables
+		// banners.
+		string[] adsData = request.text.Split(input, System.StringSplitOptions.None);
+		Load(adsData);
+
+	}
+	void Load(string[] data)
+	{
+		AdManager a = (AdManager)GameObject.Find("AdManager").GetComponent(typeof(AdManager));
+		{
+			for(int i = 0; (i < data.Length); i++)
+			{
+				bool b = false;
+				string[] input = new string[]{"-;-"};
+				string[] data2 = data[i].Split(input, System.StringSplitOptions.None);
+				// Entries without a separator are skipped. An empty response yields one such
+				// entry, so nothing is set, but AdManager.Load still runs with its current values.
+				if((data2.Length < 2))
+				{
+					continue;
+				}
+				int parsed = 0;
+				if((data2[0] == "bannerID"))
+				{
+					a.mBannerID = data2[1];
+				}
+				if((data2[0] == "interstitialID"))
+				{
+					a.mInterstitialID = data2[1];
+				}
+				if((data2[0] == "preloadInterstitial"))
+				{
+					// A flag becomes true only for the exact value "on". Any other value,
+					// including "On", sets it to false.
+					b = (data2[1] == "on");
+					a.mPreloadInterstitial = b;
+				}
+				if((data2[0] == "onlyMenuInterstitial"))
+				{
+					b = ((data2[1] == "on"));
+					a.mOnlyMenuInterstitial = b;
+				}
+				if((data2[0] == "useBanners"))
+				{
+					b = ((data2[1] == "on"));
+					a.mUseBannersAds = b;
+				}
+				if((data2[0] == "useInterstitials"))
+				{
+					b = ((data2[1] == "on"));
+					a.mUseInterstitial = b;
+				}
+				if((data2[0] == "useLimitedAds"))
+				{
+					b = ((data2[1] == "on"));
+					a.mUseLimitedAds = b;
+				}
+				// Numeric keys are assigned only when TryParse succeeds, so a malformed number
+				// leaves the field as it was.
+				if((data2[0] == "serverTime") && System.Int32.TryParse(data2[1], out parsed))
+				{
+					a.mServerTime = parsed;
+				}
+				if((data2[0] == "limitedAdsAmount") && System.Int32.TryParse(data2[1], out parsed))
+				{
+					a.mLimitedAdsAmount = parsed;
+				}
+				if((data2[0] == "limitedAdsTime") && System.Int32.TryParse(data2[1], out parsed))
+				{
+					a.mLimitedAdsTime = parsed;
+				}
+			}
+		}
+		a.mFullVersion = mPreferences.isFullVersion();
+		a.Load();
+	}
+
+	public virtual void Main()
+	{
+	}
+}

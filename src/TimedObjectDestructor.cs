@@ -1,0 +1,35 @@
+/*
+ * Destroys its GameObject timeOut seconds after Awake, which defaults to 1 second. If
+ * detachChildren is set, the children are unparented first so they survive.
+ */
+using UnityEngine;
+
+[System.Serializable]
+public class TimedObjectDestructor : MonoBehaviour
+{
+	public TimedObjectDestructor() {
+		timeOut = 1;
+
+	}
+
+	public virtual void Awake()
+	{
+		Invoke("DestroyNow", timeOut);
+	}
+
+	public virtual void DestroyNow()
+	{
+		if((detachChildren == true))
+		{
+			transform.DetachChildren();
+		}
+		DestroyObject(gameObject);
+	}
+
+	public virtual void Main()
+	{
+	}
+
+	public float timeOut;
+	public bool detachChildren;
+}
