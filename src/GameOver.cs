@@ -41,7 +41,7 @@ public class GameOver : MonoBehaviour
 			mNewGameText.text = "Replay";
 		
 		if(mPreferences.getCurrentDifficulty() == 1)
-			mNewGameText.text = "Replay from level: " + (mPreferences.getCurrentDifficulty()/10*10+1);
+			mNewGameText.text = "Replay from level: " + (mPreferences.getLastLevel(mPreferences.getCurrentDifficulty())/10*10+1);
 		
 		if(mPreferences.getCurrentDifficulty() == 2)
 			mNewGameText.text = "Start a new game (hard)";

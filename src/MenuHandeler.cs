@@ -543,6 +543,10 @@ public class MenuHandeler: MonoBehaviour{
 	}
 
 	public virtual void submitHS(){
-		
+		if(!GPGS.IsLoggedIn())
+			openLoginPopup(true);
+		else
+			for(var i=0; i<3; i++)
+				mPreferences.addLeaderboardScore(i, mPreferences.getLevelRecord(i), mPreferences.getTimeRecord(i));
 	}
 }

@@ -58,18 +58,18 @@ public class Player : MonoBehaviour
 		Vector3 position = transform.position;
 		position.x = x;
 		transform.position = position;
-		// BOUNDS_RIGHT is below BOUNDS_LEFT, so the right clamp runs first and the left clamp
-		// wins; with defaults and a 2-wide pad, x stays at exactly 5.
-		if (!(transform.position.x <= BOUNDS_RIGHT - mSize.x / 2f))
+		// BOUNDS_RIGHT is below BOUNDS_LEFT, so the pad's x is kept between BOUNDS_RIGHT and
+		// BOUNDS_LEFT, its half-width inside; with defaults and a 2-wide pad, between -3 and 3.
+		if (!(transform.position.x <= BOUNDS_LEFT - mSize.x / 2f))
 		{
-			float num = BOUNDS_RIGHT - mSize.x / 2f;
+			float num = BOUNDS_LEFT - mSize.x / 2f;
 			Vector3 position2 = transform.position;
 			position2.x = num;
 			transform.position = position2;
 		}
-		if (!(transform.position.x >= BOUNDS_LEFT + mSize.x / 2f))
+		if (!(transform.position.x >= BOUNDS_RIGHT + mSize.x / 2f))
 		{
-			float num2 = BOUNDS_LEFT + mSize.x / 2f;
+			float num2 = BOUNDS_RIGHT + mSize.x / 2f;
 			Vector3 position3 = transform.position;
 			position3.x = num2;
 			transform.position = position3;

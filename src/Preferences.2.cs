@@ -13,6 +13,49 @@ using Boo.Lang.Runtime;
 
 public partial class Preferences : MonoBehaviour
 {
+	public virtual void generateLevels()
+	{
+		// 100 levels, built the same way at every start. Each level is an Array of slots, nine to
+		// a row, each null (no brick) or {type, colour, health}: type 1 plain, 2 steel, 3
+		// explosive, 4 hidden; colour 0 to 8. Level n has 1 + (n - 1) / 10 rows and its health
+		// grows every 25 levels; gaps come in from level 3, hidden bricks from 5, steel in the
+		// last row from 10 and explosive bricks from 15. Slot 1 of the first row is always a
+		// plain brick, so every level has one brick that must break.
+		mLevels = new Array();
+		for(int n = 1; (n <= 100); n++)
+		{
+			Array level = new Array();
+			int rows = (1 + ((n - 1) / 10));
+			for(int row = 0; (row < rows); row++)
+			{
+				for(int slot = 0; (slot < 9); slot++)
+				{
+					int type = 1;
+					if(((n >= 3) && (((slot + row + n) % 7) == 0) && !((row == 0) && (slot == 1))))
+					{
+						level.Add(null);
+						continue;
+					}
+					if(((n >= 5) && (((slot + (2 * row)) % 5) == 4)))
+					{
+						type = 4;
+					}
+					if(((n >= 10) && (row == (rows - 1)) && ((slot % 4) == 2)))
+					{
+						type = 2;
+					}
+					if(((n >= 15) && (((slot + row) % 6) == 3)))
+					{
+						type = 3;
+					}
+					int health = (1 + ((n - 1) / 25) + ((((row % 2) == 1) && (n >= 20)) ? 1 : 0));
+					level.Add(new int[]{type, ((row + (slot / 3) + n) % 9), health});
+				}
+			}
+			mLevels.Add(level);
+		}
+	}
+
 	public virtual void generateSavedData() 
 	{
 		// The array is indexed as [difficulty, zero-based level, slot], where slot 0 is a

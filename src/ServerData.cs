@@ -12,6 +12,7 @@ using System.Collections;
 public class ServerData : MonoBehaviour
 {
 	Preferences mPreferences;
+	public string mDataUrl = "https://www.apps.example/admin/getData.php?id=2";
 
 	public ServerData()
 	{
@@ -25,7 +26,7 @@ public class ServerData : MonoBehaviour
 	}
 	void GetAdsFlag()
 	{
-		WWW request = new WWW("https://www.apps.example/admin/getData.php?id=2");
+		WWW request = new WWW(mDataUrl);
 		StartCoroutine(GetAdsFlagCoroutine(request));
 	}
 	IEnumerator GetAdsFlagCoroutine(WWW request)

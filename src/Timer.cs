@@ -55,7 +55,7 @@ public class Timer : MonoBehaviour
 		// at 25 the count is still 10.
 		mStartTime = mStartTime + ((int)Time.time - mOffsetTime);
 		mActive = true;
-		return mOffsetTime;
+		return ((int)Time.time - mOffsetTime);
 	}
 
 	public virtual void reset()
