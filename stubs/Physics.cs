@@ -129,7 +129,8 @@ namespace UnityEngine
 				{
 					Collider a = all[i], b = all[j];
 					Rigidbody ra = bodies[i], rb = bodies[j];
-					if ((ra == null && rb == null) || ra == rb || !Engine.Alive(a) || !Engine.Alive(b))
+					// A behaviour gets no physics message before its Start: the pair waits for the next step.
+					if ((ra == null && rb == null) || ra == rb || !Ready(a) || !Ready(b))
 						continue;
 					Bounds ba = a.bounds, bb = b.bounds;
 					float ox = Overlap(ba.min.x, ba.max.x, bb.min.x, bb.max.x), oy = Overlap(ba.min.y, ba.max.y, bb.min.y, bb.max.y);
@@ -170,13 +171,23 @@ namespace UnityEngine
 				}
 		}
 
+		static bool Ready(Collider c)
+		{
+			if (!Engine.Alive(c))
+				return false;
+			foreach (Component b in c.gameObject.components)
+				if (b is MonoBehaviour m && !m.started)
+					return false;
+			return true;
+		}
+
 		static void Send(Collider a, Collider b, string message, object toA, object toB)
 		{
 			foreach (Component c in a.gameObject.components.ToArray())
-				if (c is MonoBehaviour m && m.started && Engine.Alive(m))
+				if (c is MonoBehaviour m && Engine.Alive(m))
 					m.SendMessage(message, toA);
 			foreach (Component c in b.gameObject.components.ToArray())
-				if (c is MonoBehaviour m && m.started && Engine.Alive(m))
+				if (c is MonoBehaviour m && Engine.Alive(m))
 					m.SendMessage(message, toB);
 		}
 	}
