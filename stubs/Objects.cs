@@ -157,6 +157,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 
+		// Through ==, a component whose object is destroyed is dead too.
 		internal override bool IsDead { get { return destroyed || gameObject == null; } }
 
 		public Transform transform { get { return gameObject.transform; } }
