@@ -81,9 +81,7 @@ namespace UnityEngine
 			Console.WriteLine("Scene: " + name);
 			foreach (GameObject go in objects.ToArray())
 				if (go.InScene && go.ActiveInHierarchy)
-					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour b && !b.awoken)
-							Awake(b);
+					WakeBehaviours(go);
 		}
 
 		public static void Frames(int n)
@@ -163,11 +161,17 @@ namespace UnityEngine
 			b.SendMessage("Awake");
 		}
 
-		internal static void Awaken(GameObject go)
+		static void WakeBehaviours(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour b && !b.awoken)
 					Awake(b);
+		}
+
+		// Wakes the object and its active children, depth first.
+		internal static void Awaken(GameObject go)
+		{
+			WakeBehaviours(go);
 			foreach (Transform child in go.transform.children.ToArray())
 				if (child.gameObject.activeSelf)
 					Awaken(child.gameObject);
