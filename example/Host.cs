@@ -82,7 +82,11 @@ public static class Host
 		if (go.GetComponent<Renderer>() is Renderer r)
 		{
 			if (r.material != null)
-				line += " [" + r.material.name + (r.material.GetTexture("_MainTex") is Texture tex ? " " + tex.name : "") + "]";
+			{
+				Color c = r.material.color;
+				line += " [" + r.material.name + (r.material.GetTexture("_MainTex") is Texture tex ? " " + tex.name : "")
+					+ (c.r < 1 || c.g < 1 || c.b < 1 ? " " + Math.Round(c.r * 255) + "," + Math.Round(c.g * 255) + "," + Math.Round(c.b * 255) : "") + "]";
+			}
 			if (!r.enabled)
 				line += " hidden";
 		}

@@ -74,7 +74,7 @@ public static class Scenes
 		MainCamera(20, 8);
 	}
 
-	static void Menu()
+	public static void Menu()
 	{
 		MenuHandeler menu = Obj("MenuHandeler", null, 0, 0, 0).AddComponent<MenuHandeler>();
 		Preferences preferences = Engine.Prefab("Preferences").AddComponent<Preferences>();
@@ -87,13 +87,14 @@ public static class Scenes
 		preferences.mAdmanagerPrefab = adManager.transform;
 		menu.mPreferencesPrefab = preferences;
 
-		// A level tile, 5 units square: the first of four to a row.
-		GameObject tile = Box(Engine.Prefab("level"), 5, 5);
-		tile.transform.localPosition = new Vector3(-7.875f, 0, 12);
+		// A level tile, 50 units square: the first of four to a row. The menu is built at 2 pixels a unit,
+		// so the 15 units that MenuHandeler lets a tap slip are a short slip of the finger.
+		GameObject tile = Box(Engine.Prefab("level"), 50, 50);
+		tile.transform.localPosition = new Vector3(-78.75f, 0, 120);
 		GameObject complete = Obj("complete", tile, 0, 0, 0);
-		Label("level_nr", complete, 0, 0.8f, "");
-		Label("time", complete, 0, -1.2f, "");
-		Look(Obj("incomplete", tile, 0, 0.1f, 0), "locked");
+		Label("level_nr", complete, 0, 8, "");
+		Label("time", complete, 0, -12, "");
+		Look(Obj("incomplete", tile, 0, 1, 0), "locked");
 		menu.mLevelPrefab = tile.AddComponent<LevelObject>();
 
 		Obj("Store", null, 0, 0, 0).AddComponent<Store>();
@@ -102,39 +103,39 @@ public static class Scenes
 		string[] modes = { "easyMode", "normalMode", "hardMode" };
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject mode = Button(modes[i], mainMenu, 0, 0, 8 - 8 * i, 20, 6);
+			GameObject mode = Button(modes[i], mainMenu, 0, 0, 80 - 80 * i, 200, 60);
 			Text(mode, new[] { "Easy", "Normal", "Hard" }[i]);
 			foreach (string part in new[] { "currentgame", "highscore" })
 			{
-				GameObject data = Obj(part, mode, part == "currentgame" ? -5 : 5, 0.1f, -1.5f);
+				GameObject data = Obj(part, mode, part == "currentgame" ? -50 : 50, 1, -15);
 				Label("level", data, 0, 0, "");
-				Label("time", data, 0, -1, "");
+				Label("time", data, 0, -10, "");
 			}
 		}
 
 		GameObject levelMenu = Obj("LevelMenu", null, 0, 0, 0);
 		Obj("holder", levelMenu, 0, 0, 0);
-		GameObject bottomBar = Button("bottombar", levelMenu, 0, 1, -17.5f, 24, 5);
-		Label("time", bottomBar, -8, 0, "");
+		GameObject bottomBar = Button("bottombar", levelMenu, 0, 10, -175, 240, 50);
+		Label("time", bottomBar, -80, 0, "");
 		Label("life", bottomBar, 0, 0, "");
-		Label("difficulty", bottomBar, 8, 0, "");
+		Label("difficulty", bottomBar, 80, 0, "");
 
-		GameObject options = Box(Obj("OptionsMenu", null, 0, 3, 0), 24, 40);
+		GameObject options = Box(Obj("OptionsMenu", null, 0, 30, 0), 240, 400);
 		OptionsMenu optionsMenu = options.AddComponent<OptionsMenu>();
 		optionsMenu.mCheckedMaterial = Mat("checked");
 		optionsMenu.mUncheckedMaterial = Mat("unchecked");
-		Text(Button("optionsSFX", options, 0, 1, 10, 20, 3), "Sound effects");
-		Look(Obj("checkSFX", options, 8, 1.5f, 10), "checked");
-		Text(Button("optionsMusic", options, 0, 1, 6, 20, 3), "Music");
-		Look(Obj("checkMusic", options, 8, 1.5f, 6), "checked");
-		Text(Button("optionsRateGame", options, 0, 1, 2, 20, 3), "Rate the game");
-		Text(Button("optionsGetFull", options, 0, 1, -2, 20, 3), "Get the full version");
-		Text(Button("optionsLogout", options, 0, 1, -6, 20, 3), "Login to Google");
-		Text(Button("optionsSubmitHS", options, 0, 1, -10, 20, 3), "Submit highscores");
+		Text(Button("optionsSFX", options, 0, 10, 100, 200, 30), "Sound effects");
+		Look(Obj("checkSFX", options, 80, 15, 100), "checked");
+		Text(Button("optionsMusic", options, 0, 10, 60, 200, 30), "Music");
+		Look(Obj("checkMusic", options, 80, 15, 60), "checked");
+		Text(Button("optionsRateGame", options, 0, 10, 20, 200, 30), "Rate the game");
+		Text(Button("optionsGetFull", options, 0, 10, -20, 200, 30), "Get the full version");
+		Text(Button("optionsLogout", options, 0, 10, -60, 200, 30), "Login to Google");
+		Text(Button("optionsSubmitHS", options, 0, 10, -100, 200, 30), "Submit highscores");
 
 		string[] navbar = { "navbarBack", "navbarAchievements", "navbarLeaderboards", "navbarOptions" };
 		for (int i = 0; i < 4; i++)
-			Look(Button(navbar[i], null, -9 + 6 * i, 1, 17.5f, 5, 4), navbar[i]);
+			Look(Button(navbar[i], null, -90 + 60 * i, 10, 175, 50, 40), navbar[i]);
 
 		GameObject sound = Obj("Sound", null, 0, 0, 0);
 		Obj("Music", sound, 0, 0, 0);
@@ -144,14 +145,14 @@ public static class Scenes
 		string[] questions = { "Get the full version?", "Rate the game?", "Login to Google?", "No internet connection." };
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject popup = Obj(popups[i] + "Popup", null, 0, 5 + i, 0);
-			Label("question", popup, 0, 2, questions[i]);
+			GameObject popup = Obj(popups[i] + "Popup", null, 0, 50 + 10 * i, 0);
+			Label("question", popup, 0, 20, questions[i]);
 			string prefix = popups[i].ToLower() + "Popup";
-			Text(Button(prefix + "Close", popup, -5, 1, -3, 8, 4), "Close");
-			Text(Button(prefix + "Open", popup, 5, 1, -3, 8, 4), i == 3 ? "Retry" : "OK");
+			Text(Button(prefix + "Close", popup, -50, 10, -30, 80, 40), "Close");
+			Text(Button(prefix + "Open", popup, 50, 10, -30, 80, 40), i == 3 ? "Retry" : "OK");
 		}
-		Label("loadingScreen", null, 0, 0, "Loading...").transform.localPosition = new Vector3(0, 10, 0);
-		MainCamera(30, 20);
+		Label("loadingScreen", null, 0, 0, "Loading...").transform.localPosition = new Vector3(0, 100, 0);
+		MainCamera(300, 200);
 	}
 
 	static void Game()
@@ -239,7 +240,7 @@ public static class Scenes
 		particle.AddComponent<TimedObjectDestructor>();
 		levels.mBrick = brick.AddComponent<Brick>();
 		levels.mBrick.mBreakParticle = particle.transform;
-		GameObject range = Box(Engine.Prefab("explosionRange"), 2.7f, 1.4f);
+		GameObject range = Box(Engine.Prefab("explosionRange"), 2.4f, 1.2f);
 		range.GetComponent<Collider>().isTrigger = true;
 		range.AddComponent<Rigidbody>().isKinematic = true;
 		range.AddComponent<BallCollisionTracker>();

@@ -128,7 +128,7 @@ public class GameHandeler : MonoBehaviour
 
 			// Resume game
 			if(hitRay.transform.name == "pauseContinue") {
-				resume(true);
+				backButtonPressed();
 			}
 
 			// Go to next level
@@ -469,7 +469,8 @@ public class GameHandeler : MonoBehaviour
 				} else
 					rBricks++;
 		
-		if (rBricks == 0) {
+		// The victory opens once, while the game still runs.
+		if (rBricks == 0 && mGameState == 0) {
 			mGameState = 1;
 			pause(false);
 			mVictoryScreen.initialize(mTimer.getTime());

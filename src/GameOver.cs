@@ -41,15 +41,15 @@ public class GameOver : MonoBehaviour
 			mNewGameText.text = "Replay";
 		
 		if(mPreferences.getCurrentDifficulty() == 1)
-			mNewGameText.text = "Replay from level: " + (mPreferences.getLastLevel(mPreferences.getCurrentDifficulty())/10*10+1);
+			mNewGameText.text = "Replay from level: " + ((mPreferences.getLastLevel(mPreferences.getCurrentDifficulty())-1)/10*10+1);
 		
 		if(mPreferences.getCurrentDifficulty() == 2)
 			mNewGameText.text = "Start a new game (hard)";
 		
-		mPreferences.resetData(mPreferences.getCurrentDifficulty());
-		
 		// d stays null for any difficulty other than 0, 1 or 2.
 		Statistics.LogEvent("Level Failed: " + mPreferences.getLastLevel(mPreferences.getCurrentDifficulty())+" ("+d+")");
+		
+		mPreferences.resetData(mPreferences.getCurrentDifficulty());
 		
 		gameObject.SetActive(true);
 	}

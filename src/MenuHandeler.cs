@@ -334,6 +334,10 @@ public class MenuHandeler: MonoBehaviour{
 		foreach(Transform child in mLevelHolder){
 			Destroy(child.gameObject);
 		}
+		// A new list starts at the top, wherever the last scroll left the holder.
+		Vector3 holderPos = mLevelHolder.position;
+		holderPos.z = mScrollLevelMinPosZ;
+		mLevelHolder.position = holderPos;
 		
 		for(var i=1; i<=mPreferences.getLevelAmount();i++)
 		{

@@ -233,7 +233,7 @@ public partial class Preferences : MonoBehaviour
 				// Medium keeps whole blocks of ten. For example, getLastLevel 27 gives a
 				// startLevel of 20, so levels 21 and up are cleared, with force=true resetting
 				// their times to 0.
-				startLevel = ((getLastLevel(diff) / 10) * 10);
+				startLevel = (((getLastLevel(diff) - 1) / 10) * 10);
 			}
 			for(int i = startLevel; (i < getLevelAmount()); i++)
 			{

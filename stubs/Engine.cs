@@ -82,6 +82,11 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (go.InScene && go.ActiveInHierarchy)
 					WakeBehaviours(go);
+			// Nothing of a scene is seen before its behaviours' Start; a scene that Start loads follows.
+			inFrame = true;
+			StartBehaviours();
+			inFrame = false;
+			LoadPendingScene();
 		}
 
 		public static void Frames(int n)
@@ -93,16 +98,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			inFrame = true;
-			for (bool any = true; any;)
-			{
-				any = false;
-				foreach (MonoBehaviour b in Behaviours())
-					if (!b.started && Alive(b))
-					{
-						b.started = any = true;
-						b.SendMessage("Start");
-					}
-			}
+			StartBehaviours();
 			Physics.Step();
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.started && Alive(b))
@@ -135,6 +131,25 @@ namespace UnityEngine
 			fingerBefore = Finger;
 			backKeyBefore = BackKey;
 			inFrame = false;
+			LoadPendingScene();
+		}
+
+		static void StartBehaviours()
+		{
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (MonoBehaviour b in Behaviours())
+					if (!b.started && Alive(b))
+					{
+						b.started = any = true;
+						b.SendMessage("Start");
+					}
+			}
+		}
+
+		static void LoadPendingScene()
+		{
 			if (pendingScene != null)
 			{
 				string scene = pendingScene;

@@ -137,9 +137,14 @@ public class PaidStore : Store
 	// Builds the menu with a player who bought the full version.
 	public static void Menu()
 	{
+		Engine.Register("Menu", () =>
+		{
+			Scenes.Menu();
+			GameObject store = GameObject.Find("Store");
+			UnityEngine.Object.Destroy(store.GetComponent<Store>());
+			store.AddComponent<PaidStore>();
+		});
 		Application.LoadLevel("Menu");
-		GameObject store = GameObject.Find("Store");
-		UnityEngine.Object.Destroy(store.GetComponent<Store>());
-		store.AddComponent<PaidStore>();
+		Engine.Register("Menu", Scenes.Menu);
 	}
 }

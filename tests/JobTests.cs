@@ -60,14 +60,22 @@ public class JobTests : GameTest
 	[Fact]
 	public void DraggingTheTilesScrollsThemAndSnapsBackWithoutStartingALevel()
 	{
+		for (int i = 0; i < 4; i++)
+			PlayerPrefs.SetInt("0-" + i + "-0", 1);
 		Menu();
 		Run("tap easyMode", "down 100 535", "move 100 335", "move 100 135");
-		Assert.Equal(-20, Find("holder").transform.position.z, 3);
+		Assert.Equal(-200, Find("holder").transform.position.z, 3);
 		Run("up", "frames 1");
 		Assert.Equal(0, Find("holder").transform.position.z, 3);
-		Run("down 100 135", "move 100 535", "up", "frames 1");
-		Assert.Equal(20, Find("holder").transform.position.z, 3);
+		// A drag of a tile's height that ends on unlocked level 5 does not start it; a tap that slips a few pixels does.
+		Run("down 82 535", "move 82 635", "up", "frames 1");
+		Assert.Equal(50, Find("holder").transform.position.z, 3);
 		Assert.Equal("Menu", Engine.Scene);
+		Run("back", "tap easyMode");
+		Assert.Equal(0, Find("holder").transform.position.z, 3);
+		Run("down 82 535", "move 85 539", "up", "frames 1");
+		Assert.Equal("Game", Engine.Scene);
+		Assert.Equal(5, Prefs.getCurrentLevel());
 	}
 
 	[Fact]
@@ -76,8 +84,9 @@ public class JobTests : GameTest
 		Menu();
 		Run("tap easyMode", "tap level_2");
 		Assert.Equal("Menu", Engine.Scene);
-		Run("tap level_1", "frames 1");
+		Run("tap level_1");
 		Assert.Equal("Game", Engine.Scene);
+		Assert.Null(GameObject.Find("Pause"));
 		Assert.Equal(1, Prefs.getCurrentLevel());
 		Assert.Equal(9, Find("Level").GetComponentsInChildren<Brick>().Length);
 	}
@@ -215,6 +224,7 @@ public class JobTests : GameTest
 			Assert.Equal(b.mType == 4, !b.transform.Find("mesh").renderer.enabled);
 		}
 		Assert.Equal(new[] { 1, 2, 3, 4 }, Array.ConvertAll(bricks, b => b.mType).Distinct().OrderBy(t => t));
+		Assert.Contains("mesh -3.51 6.00 [Diffuse 169,29,171]", Host.Show());
 	}
 
 	[Fact]
@@ -283,11 +293,11 @@ public class JobTests : GameTest
 	[Fact]
 	public void LosingTheLastLifeShowsGameOverAndResetsNormalToItsBlockOfTen()
 	{
-		for (int i = 0; i < 12; i++)
+		for (int i = 0; i < 19; i++)
 			PlayerPrefs.SetInt("1-" + i + "-0", 1);
 		PlayerPrefs.SetInt("1-life", 2);
 		PlayerPrefs.SetInt("1-highscores-0", 12);
-		Game("normalMode", 13);
+		Game("normalMode", 20);
 		Run("tap Player");
 		for (int i = 0; i < 600 && Text("Life") == "- -"; i++)
 			Hold(Ball.transform.position.x > 0 ? -10 : 10);
@@ -298,10 +308,11 @@ public class JobTests : GameTest
 		Run("tap Player");
 		for (int i = 0; i < 600 && GameObject.Find("GameOver") == null; i++)
 			Hold(Ball.transform.position.x > 0 ? -10 : 10);
-		Assert.Equal("You made it to level: 13!", Text("GameOver/levelReached"));
+		Assert.Equal("You made it to level: 20!", Text("GameOver/levelReached"));
 		Assert.Equal("Highscore: 12", Text("GameOver/levelRecord"));
 		Assert.Equal("Replay from level: 11", Text("gameoverNew"));
 		Assert.Equal("Not logged in, submit score later!", Text("GameOver/info"));
+		Assert.Contains("Statistics: Level Failed: 20 (normal)", Printed);
 		Assert.Equal(11, Prefs.getLastLevel(1));
 		Assert.Equal(3, Prefs.getLife(1));
 		Run("tap gameoverNew", "frames 1");
@@ -342,6 +353,8 @@ public class JobTests : GameTest
 		Assert.Equal(ball.z, Ball.transform.position.z);
 		Assert.Equal(time, Text("Timer"));
 		Run("tap pauseContinue", "frames 420");
+		Assert.NotNull(Find("Navbar/navPause/pause_ic"));
+		Assert.Null(Find("Navbar/navPause/unpause_ic"));
 		Assert.NotNull(Find("Player/magnet"));
 		Assert.Null(GameObject.Find("Pause"));
 		Run("frames 120");
@@ -395,8 +408,8 @@ public class JobTests : GameTest
 			+ "tap easyMode,tap level_1,frames 2,tap navSound,back,tap pauseExit,frames 2,quit");
 		string shown = Play("frames 2,tap navbarOptions,show,quit");
 		Assert.DoesNotContain("Popup", shown);
-		Assert.Contains("checkSFX 8.00 10.00 [unchecked]", shown);
-		Assert.Contains("checkMusic 8.00 6.00 [unchecked]", shown);
+		Assert.Contains("checkSFX 80.00 100.00 [unchecked]", shown);
+		Assert.Contains("checkMusic 80.00 60.00 [unchecked]", shown);
 		Assert.Equal("menushowed=4", Array.Find(File.ReadAllLines(Path.Combine(dir, "PlayerPrefs.txt")), l => l.StartsWith("menushowed")));
 	}
 

@@ -132,7 +132,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void SteelBreaksOnlyInExplosionsAndExplosiveBricksBreakTheirNeighbours()
+	public void SteelBreaksOnlyInExplosionsWhichReachOnlyTheNeighboursAndAChainThatWinsOpensOneVictory()
 	{
 		PlayerPrefs.SetInt("0-13-0", 1);
 		Game("easyMode", 15);
@@ -145,10 +145,22 @@ public class RuleTests : GameTest
 		Brick explosive = System.Array.Find(bricks, b => b.getType() == 3);
 		Brick neighbour = System.Array.Find(bricks, b => b != null && b != explosive
 			&& Mathf.Sqrt(Mathf.Pow(b.transform.position.x - explosive.transform.position.x, 2)) < 1 && b.transform.position.z == explosive.transform.position.z);
+		Brick twoAway = System.Array.Find(bricks, b => b != null && System.Math.Abs(b.transform.position.x - explosive.transform.position.x - 1.755f) < 0.01f
+			&& b.transform.position.z == explosive.transform.position.z);
 		Ball.destroyBrick(explosive.transform, false);
 		Assert.True(explosive == null);
 		Assert.True(neighbour == null);
+		Assert.False(twoAway == null);
 		Assert.Contains("Sound: explosion", Printed);
+		// A chain that breaks the last bricks that count opens the victory once.
+		Brick last = System.Array.FindLast(bricks, b => b != null && b.getType() == 3);
+		Collider kept = (Collider)last.getCollisions()[0];
+		foreach (Brick b in bricks)
+			if (b != null && b != last && b.transform != kept.transform)
+				Object.Destroy(b.gameObject);
+		kept.GetComponent<Brick>().initialize(1, 0, 1, null);
+		Ball.destroyBrick(last.transform, false);
+		Assert.Equal(2, Printed.Split("Statistics: Level Completed").Length);
 	}
 
 	[Fact]
