@@ -128,7 +128,8 @@ public class Ball : UnityEngine.MonoBehaviour {
 						__iterator1 = ((UnityEngine.Collider)Boo.Lang.Runtime.RuntimeServices.Coerce(__iterator1, typeof(UnityEngine.Collider)));
 					}
 					UnityEngine.Collider col = (UnityEngine.Collider)__iterator1;
-					if (col != null) {
+					// A brick that an explosive brick's chain already broke this frame is skipped.
+					if (col != null && ((Brick)col.gameObject.GetComponent(typeof(Brick))).isActive()) {
 						destroyBrick(col.transform, true);
 					}
 				}

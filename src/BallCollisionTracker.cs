@@ -34,7 +34,7 @@ public class BallCollisionTracker : UnityEngine.MonoBehaviour {
 	/// before each read.
 	/// </summary>
 	public virtual void removeNulls () {
-		for (int i = 0; i < mCollisions.length; i++) {
+		for (int i = mCollisions.length - 1; i >= 0; i--) {
 			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mCollisions[i], null)) {
 				mCollisions.Remove(mCollisions[i]);
 			}

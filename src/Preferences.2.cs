@@ -321,6 +321,12 @@ public partial class Preferences : MonoBehaviour
 
 	public virtual void setHighscores(int diff, int lvl, int time)
 	{
+		// A record only goes up: more levels, or as many in less time. The progress that resetData
+		// clears is lower, so it keeps the record.
+		if((lvl < mHighscores[diff, 0]) || ((lvl == mHighscores[diff, 0]) && (time > mHighscores[diff, 1])))
+		{
+			return;
+		}
 		mHighscores[diff, 0] = lvl;
 		mHighscores[diff, 1] = time;
 		PlayerPrefs.SetInt((diff + "-highscores-" + 0), lvl);

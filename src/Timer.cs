@@ -61,8 +61,8 @@ public class Timer : MonoBehaviour
 	public virtual void reset()
 	{
 		// Only the start time changes. mTime and the text stay as they are until the next Update,
-		// and a paused timer stays paused.
-		mStartTime = (int)Time.time;
+		// and a paused timer stays paused: it starts from its pause time, so resume counts from 0.
+		mStartTime = (mActive) ? (int)Time.time : mOffsetTime;
 	}
 
 	public virtual void Main()

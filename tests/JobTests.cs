@@ -314,6 +314,7 @@ public class JobTests : GameTest
 		Assert.Equal("Not logged in, submit score later!", Text("GameOver/info"));
 		Assert.Contains("Statistics: Level Failed: 20 (normal)", Printed);
 		Assert.Equal(11, Prefs.getLastLevel(1));
+		Assert.Equal(19, Prefs.getLevelRecord(1));
 		Assert.Equal(3, Prefs.getLife(1));
 		Run("tap gameoverNew", "frames 1");
 		Assert.Equal(11, Prefs.getCurrentLevel());

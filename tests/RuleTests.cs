@@ -31,7 +31,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void ResetDataKeepsEasySendsNormalBackToItsBlockAndClearsHard()
+	public void ResetDataKeepsEasySendsNormalBackToItsBlockAndClearsHardButKeepsTheRecords()
 	{
 		Menu();
 		for (int diff = 0; diff < 3; diff++)
@@ -44,6 +44,7 @@ public class RuleTests : GameTest
 		}
 		Assert.Equal(new[] { 28, 21, 1 }, new[] { Prefs.getLastLevel(0), Prefs.getLastLevel(1), Prefs.getLastLevel(2) });
 		Assert.Equal(0, Prefs.getTime(1, 21));
+		Assert.Equal(new[] { 27, 27, 27 }, new[] { Prefs.getLevelRecord(0), Prefs.getLevelRecord(1), Prefs.getLevelRecord(2) });
 	}
 
 	[Fact]
