@@ -16,7 +16,7 @@ public class Ball : UnityEngine.MonoBehaviour {
 	public UnityEngine.Material mFireballMaterial;
 	public UnityEngine.Transform[] mPowers;
 	
-	public Ball() : base() {
+	public Ball() {
 		FIREBALL_CD = 10;
 		mSpeed = 8;
 	}
@@ -332,8 +332,5 @@ public class Ball : UnityEngine.MonoBehaviour {
 	
 	public virtual void hideTrails (bool b) {
 		transform.Find("Trails").gameObject.SetActive(!b);
-	}
-	
-	public virtual void Main () {
 	}
 }

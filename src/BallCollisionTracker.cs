@@ -8,7 +8,7 @@ using System;
 public class BallCollisionTracker : UnityEngine.MonoBehaviour {
 	private UnityScript.Lang.Array mCollisions;
 	
-	public BallCollisionTracker() : base() {
+	public BallCollisionTracker() {
 		mCollisions = new UnityScript.Lang.Array();
 	}
 	
@@ -39,8 +39,5 @@ public class BallCollisionTracker : UnityEngine.MonoBehaviour {
 				mCollisions.Remove(mCollisions[i]);
 			}
 		}
-	}
-	
-	public virtual void Main () {
 	}
 }

@@ -8,7 +8,7 @@ public class Brick : UnityEngine.MonoBehaviour {
 	private int mCurrentHealth;
 	public UnityEngine.Transform mBreakParticle;
 	
-	public Brick() : base() {
+	public Brick() {
 		mActive = true;
 	}
 	 /*		
@@ -138,8 +138,5 @@ public class Brick : UnityEngine.MonoBehaviour {
 	
 	public virtual UnityEngine.Vector3 getSize () {
 		return mSize;
-	}
-	
-	public virtual void Main () {
 	}
 }

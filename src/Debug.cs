@@ -2,9 +2,6 @@ using System;
 
 [Serializable]
 public class Debug : UnityEngine.MonoBehaviour {
-	public Debug() : base() {
-	}
-	
 	private int mFPS;
 	private int mFPSCounter;
 	private long mFPSTimer;
@@ -19,8 +16,5 @@ public class Debug : UnityEngine.MonoBehaviour {
 		}
 		// Shows the last full count, followed by the frames counted so far in the current window.
 		guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("FPS: ", mFPS), " ("), mFPSCounter), ")");
-	}
-	
-	public virtual void Main () {
 	}
 }

@@ -7,10 +7,6 @@ public class Player : MonoBehaviour
 {
 	public int MAGNETIC_CD = 10;
 
-	public virtual void Main()
-	{
-	}
-
 	public float BOUNDS_LEFT = 4f;
 
 	public float BOUNDS_RIGHT = -4f;
@@ -299,13 +295,5 @@ public class Player : MonoBehaviour
 		setMagnetic(false);
 		// hardValue sets the scale outright rather than adding to it.
 		resize(mDefaultSize, true);
-	}
-
-	public Player()
-	{
-		// Repeats the field defaults.
-		MAGNETIC_CD = 10;
-		BOUNDS_LEFT = 4f;
-		BOUNDS_RIGHT = -4f;
 	}
 }

@@ -6,10 +6,6 @@ public class PlayerCollision : MonoBehaviour
 {
 	public Player mPlayer;
 
-	public virtual void Main()
-	{
-	}
-
 	public virtual void OnCollisionEnter(Collision collision)
 	{
 		// Forwards physics events from the pad collider object to Player.

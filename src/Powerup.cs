@@ -12,10 +12,6 @@ public class Powerup : MonoBehaviour
 
 	private bool mPaused;
 
-	public virtual void Main()
-	{
-	}
-
 	public virtual void Start()
 	{
 		mSpeed = 5f;

@@ -405,8 +405,4 @@ public partial class Preferences : MonoBehaviour
 		// Kept only in memory, so the count starts again at 0 in each run.
 		mMenuTimesShowedSession = n;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

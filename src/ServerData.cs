@@ -14,10 +14,6 @@ public class ServerData : MonoBehaviour
 	Preferences mPreferences;
 	public string mDataUrl = "https://www.apps.example/admin/getData.php?id=2";
 
-	public ServerData()
-	{
-	}
-
 	public virtual void Start()
 	{
 		DontDestroyOnLoad(this);
@@ -109,9 +105,5 @@ public class ServerData : MonoBehaviour
 		}
 		a.mFullVersion = mPreferences.isFullVersion();
 		a.Load();
-	}
-
-	public virtual void Main()
-	{
 	}
 }

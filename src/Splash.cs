@@ -10,8 +10,4 @@ public class Splash : MonoBehaviour
 	{
 		Application.LoadLevel("Menu");
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -33,10 +33,6 @@ public class SplashLight : MonoBehaviour
 		}
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	int mState;
 	public TextMesh mLoadingText;
 }

@@ -30,10 +30,6 @@ public class SpriteSheet : MonoBehaviour
 		this.renderer.material.SetTextureScale("_MainTex", size);
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	public int uvAnimationTileX;
 	public int uvAnimationTileY;
 	public float framesPerSecond;

@@ -26,10 +26,6 @@ public class TimedObjectDestructor : MonoBehaviour
 		DestroyObject(gameObject);
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	public float timeOut;
 	public bool detachChildren;
 }

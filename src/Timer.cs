@@ -65,10 +65,6 @@ public class Timer : MonoBehaviour
 		mStartTime = (mActive) ? (int)Time.time : mOffsetTime;
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	int mTime;
 	int mStartTime;
 	int mOffsetTime;

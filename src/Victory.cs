@@ -46,10 +46,6 @@ public class Victory : MonoBehaviour
 		Statistics.LogEvent(("Level Completed: " + currentLevel + " (" + dif + ")"));
 	}
 
-	public virtual void Main()
-	{
-	}
-
 	public TextMesh mCurrentLevel;
 	public TextMesh mTimeText;
 	public TextMesh mLastTimeText;
