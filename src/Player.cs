@@ -56,22 +56,20 @@ public class Player : MonoBehaviour
 		transform.position = position;
 		// BOUNDS_RIGHT is below BOUNDS_LEFT, so the pad's x is kept between BOUNDS_RIGHT and
 		// BOUNDS_LEFT, its half-width inside; with defaults and a 2-wide pad, between -3 and 3.
-		if (!(transform.position.x <= BOUNDS_LEFT - mSize.x / 2f))
+		if (transform.position.x > BOUNDS_LEFT - mSize.x / 2f)
 		{
-			float num = BOUNDS_LEFT - mSize.x / 2f;
-			Vector3 position2 = transform.position;
-			position2.x = num;
-			transform.position = position2;
+			position = transform.position;
+			position.x = BOUNDS_LEFT - mSize.x / 2f;
+			transform.position = position;
 		}
-		if (!(transform.position.x >= BOUNDS_RIGHT + mSize.x / 2f))
+		if (transform.position.x < BOUNDS_RIGHT + mSize.x / 2f)
 		{
-			float num2 = BOUNDS_RIGHT + mSize.x / 2f;
-			Vector3 position3 = transform.position;
-			position3.x = num2;
-			transform.position = position3;
+			position = transform.position;
+			position.x = BOUNDS_RIGHT + mSize.x / 2f;
+			transform.position = position;
 		}
 		// mMagneticTimer holds whole seconds, so the magnet can end up to a second early.
-		if (mMagnetic && !(Time.time <= (float)(MAGNETIC_CD + mMagneticTimer)))
+		if (mMagnetic && Time.time > MAGNETIC_CD + mMagneticTimer)
 		{
 			setMagnetic(false);
 		}
@@ -83,7 +81,7 @@ public class Player : MonoBehaviour
 		if (collision.transform.tag == "Ball")
 		{
 			Ball ball = (Ball)collision.transform.gameObject.GetComponent(typeof(Ball));
-			bool flag = true;
+			bool noBallHeld = true;
 			// A magnetic pad only catches when no other ball is already held; a second ball
 			// bounces normally.
 			if (mMagnetic)
@@ -93,20 +91,20 @@ public class Player : MonoBehaviour
 				{
 					if (balls[i] != null && !balls[i].isActive())
 					{
-						flag = false;
+						noBallHeld = false;
 					}
 				}
 			}
-			if (!mMagnetic || !flag)
+			if (!mMagnetic || !noBallHeld)
 			{
 				ContactPoint contactPoint = collision.contacts[0];
-				// f is the signed hit offset from centre in half-widths, positive left of centre;
-				// about -1 to 1 at the edges.
-				float f = (transform.position.x - contactPoint.point.x) / (mSize.x / 2f);
-				float num = 60f * ((float)Math.PI / 180f);
-				// Launch angle is 90 degrees plus up to 60 either way, e.g. f = 0.5 gives 120
-				// degrees, in radians.
-				ball.setVelocity(1f * ((float)Math.PI / 2f) + num * f, false);
+				// hitOffset is the signed hit offset from centre in half-widths, positive left of
+				// centre; about -1 to 1 at the edges.
+				float hitOffset = (transform.position.x - contactPoint.point.x) / (mSize.x / 2f);
+				float maxAngle = 60f * ((float)Math.PI / 180f);
+				// Launch angle is 90 degrees plus up to 60 either way, e.g. hitOffset = 0.5 gives
+				// 120 degrees, in radians.
+				ball.setVelocity((float)Math.PI / 2f + maxAngle * hitOffset, false);
 			}
 			else
 			{
@@ -205,43 +203,36 @@ public class Player : MonoBehaviour
 
 	public virtual void resize(float s, bool hardValue)
 	{
+		Vector3 localScale = mCenterPad.localScale;
 		if (!hardValue)
 		{
-			float num = mCenterPad.localScale.z + s;
-			Vector3 localScale = mCenterPad.localScale;
-			localScale.z = num;
-			mCenterPad.localScale = localScale;
+			localScale.z += s;
 		}
 		else
 		{
-			float num2 = s;
-			Vector3 localScale3 = mCenterPad.localScale;
-			localScale3.z = num2;
-			mCenterPad.localScale = localScale3;
+			localScale.z = s;
 		}
+		mCenterPad.localScale = localScale;
 		// Pad scale is kept between 1 and 3 after every change.
-		if (!(mCenterPad.localScale.z <= 3f))
+		if (mCenterPad.localScale.z > 3f)
 		{
-			int num3 = 3;
-			Vector3 localScale5 = mCenterPad.localScale;
-			localScale5.z = num3;
-			mCenterPad.localScale = localScale5;
+			localScale = mCenterPad.localScale;
+			localScale.z = 3f;
+			mCenterPad.localScale = localScale;
 		}
-		if (!(mCenterPad.localScale.z >= 1f))
+		if (mCenterPad.localScale.z < 1f)
 		{
-			int num4 = 1;
-			Vector3 localScale7 = mCenterPad.localScale;
-			localScale7.z = num4;
-			mCenterPad.localScale = localScale7;
+			localScale = mCenterPad.localScale;
+			localScale.z = 1f;
+			mCenterPad.localScale = localScale;
 		}
 		// Within 0.25 of the default the scale snaps to it, so resizeOverTime stops instead of
 		// oscillating.
-		if (!(mCenterPad.localScale.z >= mDefaultSize + 0.25f) && !(mCenterPad.localScale.z <= mDefaultSize - 0.25f))
+		if (mCenterPad.localScale.z < mDefaultSize + 0.25f && mCenterPad.localScale.z > mDefaultSize - 0.25f)
 		{
-			float num5 = mDefaultSize;
-			Vector3 localScale9 = mCenterPad.localScale;
-			localScale9.z = num5;
-			mCenterPad.localScale = localScale9;
+			localScale = mCenterPad.localScale;
+			localScale.z = mDefaultSize;
+			mCenterPad.localScale = localScale;
 		}
 		updateSize();
 	}
@@ -250,14 +241,14 @@ public class Player : MonoBehaviour
 	{
 		// Drifts 0.05 scale units per second toward the default; a 0.5 power-up wears off in about
 		// 5 seconds.
-		float num = 0.05f * Time.deltaTime;
-		if (!(mCenterPad.localScale.z <= mDefaultSize))
+		float step = 0.05f * Time.deltaTime;
+		if (mCenterPad.localScale.z > mDefaultSize)
 		{
-			resize(-num, false);
+			resize(-step, false);
 		}
-		else if (!(mCenterPad.localScale.z >= mDefaultSize))
+		else if (mCenterPad.localScale.z < mDefaultSize)
 		{
-			resize(num, false);
+			resize(step, false);
 		}
 	}
 
@@ -280,14 +271,12 @@ public class Player : MonoBehaviour
 		// mSize comes from the collider bounds, so it must be refreshed after every scale change
 		// before clamping or bounce maths use it.
 		mSize = mCenterPad.collider.bounds.size;
-		float num = transform.position.x - mSize.x / 2f;
 		Vector3 position = mLeftPadEdge.position;
-		position.x = num;
+		position.x = transform.position.x - mSize.x / 2f;
 		mLeftPadEdge.position = position;
-		float num2 = transform.position.x + mSize.x / 2f;
-		Vector3 position2 = mRightPadEdge.position;
-		position2.x = num2;
-		mRightPadEdge.position = position2;
+		position = mRightPadEdge.position;
+		position.x = transform.position.x + mSize.x / 2f;
+		mRightPadEdge.position = position;
 	}
 
 	public virtual void removeBuffs()
