@@ -77,21 +77,18 @@ public class Ball : UnityEngine.MonoBehaviour {
 		// Rotation is in radians measured from +x toward +z, so the ball moves on the x/z plane at
 		// the current mSpeed; y velocity is left as it was.
 		float vx = UnityEngine.Mathf.Cos((float)rotation)*mSpeed;
-		float vy = UnityEngine.Mathf.Sin((float)rotation)*mSpeed;
+		float vz = UnityEngine.Mathf.Sin((float)rotation)*mSpeed;
 		// Unless this is an initial launch, keep the current z direction: a ball moving toward
 		// negative z keeps doing so after re-aiming.
 		if (!init) {
 			if (rigidbody.velocity.z < 0) {
-				vy *= -1;
+				vz *= -1;
 			}
 		}
-		// The two velocity components are written back one at a time because Rigidbody.velocity
-		// returns a copy.
+		// Rigidbody.velocity returns a copy, so the copy is changed and written back.
 		UnityEngine.Vector3 velocity = rigidbody.velocity;
 		velocity.x = vx;
-		rigidbody.velocity = velocity;
-		velocity = rigidbody.velocity;
-		velocity.z = vy;
+		velocity.z = vz;
 		rigidbody.velocity = velocity;
 	}
 	
@@ -123,11 +120,7 @@ public class Ball : UnityEngine.MonoBehaviour {
 				UnityEngine.Object.Instantiate(mExplosionPrefab, transform.position, mExplosionPrefab.rotation);
 				UnityScript.Lang.Array collisions = mFireballObject.getCollisions();
 				for (int i = 0; i < collisions.length; i++) {
-					object __iterator1 = collisions[i];
-					if (!(__iterator1 is UnityEngine.Collider)) {
-						__iterator1 = ((UnityEngine.Collider)Boo.Lang.Runtime.RuntimeServices.Coerce(__iterator1, typeof(UnityEngine.Collider)));
-					}
-					UnityEngine.Collider col = (UnityEngine.Collider)__iterator1;
+					UnityEngine.Collider col = (UnityEngine.Collider)collisions[i];
 					// A brick that an explosive brick's chain already broke this frame is skipped.
 					if (col != null && ((Brick)col.gameObject.GetComponent(typeof(Brick))).isActive()) {
 						destroyBrick(col.transform, true);
@@ -157,11 +150,7 @@ public class Ball : UnityEngine.MonoBehaviour {
 				brick.setActive(false);
 				UnityScript.Lang.Array collisions = brick.getCollisions();
 				for (int i = 0; i < collisions.length; i++) {
-					object __iterator1 = collisions[i];
-					if (!(__iterator1 is UnityEngine.Collider)) {
-						__iterator1 = ((UnityEngine.Collider)Boo.Lang.Runtime.RuntimeServices.Coerce(__iterator1, typeof(UnityEngine.Collider)));
-					}
-					UnityEngine.Collider col = (UnityEngine.Collider)__iterator1;
+					UnityEngine.Collider col = (UnityEngine.Collider)collisions[i];
 					if (col != null) {
 						Brick colBrick = (Brick)col.gameObject.GetComponent(typeof(Brick));
 						if (colBrick.isActive() && brickTransform != col.transform) {
@@ -176,14 +165,14 @@ public class Ball : UnityEngine.MonoBehaviour {
 				// 99. About 14 in 99 destroyed bricks drop a power-up, and about 74 in 99 of those
 				// come from the normal list.
 				if (UnityEngine.Random.Range(1, 100) < 15) {
-					int powerUp = default(int);
+					int powerUp;
 					if (UnityEngine.Random.Range(1, 100) < 75) {
 						int[] normalPowerups = mGameHandeler.getNormalPowerups();
-						powerUp = normalPowerups[UnityEngine.Random.Range(0, ((System.Array)normalPowerups).Length)];
+						powerUp = normalPowerups[UnityEngine.Random.Range(0, normalPowerups.Length)];
 					}
 					else {
 						int[] rarePowerups = mGameHandeler.getRarePowerups();
-						powerUp = rarePowerups[UnityEngine.Random.Range(0, ((System.Array)rarePowerups).Length)];
+						powerUp = rarePowerups[UnityEngine.Random.Range(0, rarePowerups.Length)];
 					}
 					// Power-up ids are 1-based, while mPowers is indexed from 0.
 					powerUp--;
@@ -220,12 +209,12 @@ public class Ball : UnityEngine.MonoBehaviour {
 			angle -= UnityEngine.Mathf.PI / 4;
 		else if (angle > -UnityEngine.Mathf.PI && angle < -UnityEngine.Mathf.PI + angleOffset)
 			angle += UnityEngine.Mathf.PI / 4;
-		setVelocity((double)angle, true);
+		setVelocity(angle, true);
 	}
 	
 	public virtual void updateSpeed () {
 		// Speed drifts back toward the default by 0.2 units per second.
-		float lerpSpeed = 2.00000003e-01f*UnityEngine.Time.deltaTime;
+		float lerpSpeed = 0.2f*UnityEngine.Time.deltaTime;
 		if (mSpeed > mDefaultSpeed) {
 			addSpeed(-lerpSpeed);
 		}
@@ -246,7 +235,7 @@ public class Ball : UnityEngine.MonoBehaviour {
 		if (mSpeed < 4) {
 			mSpeed = 4;
 		}
-		if (mSpeed > mDefaultSpeed - 2.00000003e-01f && mSpeed < mDefaultSpeed + 2.00000003e-01f) {
+		if (mSpeed > mDefaultSpeed - 0.2f && mSpeed < mDefaultSpeed + 0.2f) {
 			mSpeed = mDefaultSpeed;
 		}
 		updateVelocity();
@@ -264,7 +253,7 @@ public class Ball : UnityEngine.MonoBehaviour {
 		offset *= UnityEngine.Random.Range(0, 2)!=0?-1:1; // either 10 or -10 degrees
 		// init is false, but the ball has just been stopped by setActive, so z is 0 and the launch
 		// goes toward +z.
-		setVelocity(1.57079637f+offset, false);
+		setVelocity(UnityEngine.Mathf.PI / 2+offset, false);
 	}
 	
 	public virtual void die () {
@@ -312,8 +301,6 @@ public class Ball : UnityEngine.MonoBehaviour {
 	public virtual void followPlayer () {
 		UnityEngine.Vector3 position = transform.position;
 		position.x = mPlayer.transform.position.x;
-		transform.position = position;
-		position = transform.position;
 		// The ball rides mStickyBallOffset behind the paddle on z, matching it on x.
 		position.z = mPlayer.transform.position.z - mStickyBallOffset;
 		transform.position = position;

@@ -90,7 +90,7 @@ public class Brick : UnityEngine.MonoBehaviour {
 		int healthState = 1;
 		if (mCurrentHealth == mHealth-1)
 			healthState = 2;
-		if (healthPercent < 5.00000000e-01f)
+		if (healthPercent < 0.5f)
 			healthState = 3;
 		if (mType != 3 && mColor != -1) {
 			if (healthState == 2) {

@@ -15,6 +15,6 @@ public class Debug : UnityEngine.MonoBehaviour {
 			mFPSTimer = (long)UnityEngine.Time.time;
 		}
 		// Shows the last full count, followed by the frames counted so far in the current window.
-		guiText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("FPS: ", mFPS), " ("), mFPSCounter), ")");
+		guiText.text = "FPS: " + mFPS + " (" + mFPSCounter + ")";
 	}
 }
