@@ -298,7 +298,7 @@ public class GameHandeler : MonoBehaviour
 		Ball ballScript = (Ball) b.gameObject.GetComponent(typeof(Ball));
 		
 		// Attach the new ball to the player untill the initial one has beed release
-		bool d = false;
+		bool ballHeld = false;
 		
 		Ball[] balls = mBalls.ToBuiltin(typeof(Ball)) as Ball[];
 		
@@ -306,9 +306,9 @@ public class GameHandeler : MonoBehaviour
 		// once instead of waiting for a tap.
 		for(int i=0;i<balls.Length;i++)
 		if(balls[i] != null && !balls[i].isActive())
-				d = true;
+				ballHeld = true;
 
-		if(d) {
+		if(ballHeld) {
 			ballScript.followPlayer();
 			ballScript.fire();
 		}
@@ -338,16 +338,16 @@ public class GameHandeler : MonoBehaviour
 	}
 	
 	public void setFireball () {
-		bool d = false;
+		bool done = false;
 		
 		Ball[] balls = mBalls.ToBuiltin(typeof(Ball)) as Ball[];
 		
 		// Only the first ball that is not yet a fireball is upgraded.
-		for(int i=0;i<balls.Length && !d;i++)
+		for(int i=0;i<balls.Length && !done;i++)
 		if(balls[i] != null && !balls[i].isFireball())
 		{
 				balls[i].setFireball(true);
-				d = true;
+				done = true;
 		}
 	}
 	
@@ -392,19 +392,19 @@ public class GameHandeler : MonoBehaviour
 	public void removeBuffs () {
 		mPlayer.removeBuffs ();
 
-		bool d = false;
+		bool firstKept = false;
 		
 		Ball[] balls = mBalls.ToBuiltin(typeof(Ball)) as Ball[];
 
 		// Super ball gets deleted
 		for(int i=0;i<balls.Length;i++)
 		if(balls[i] != null){
-			if(d)
+			if(firstKept)
 				balls[i].die();
 			else
 				balls[i].removeBuffs ();
 			
-			d = true;
+			firstKept = true;
 		}
 	}
 	
@@ -462,7 +462,7 @@ public class GameHandeler : MonoBehaviour
 		
 		Brick[] bricks = getAllBricks ();
 		for(int i=0;i<bricks.Length;i++)
-			if((object)bricks[i].getType() != null && bricks[i].isActive() && bricks[i].getType() != 2)
+			if(bricks[i].isActive() && bricks[i].getType() != 2)
 				if(bricks[i].getType() == 4) {
 					if(bricks[i].getCurrentHealth () != bricks[i].getHealth())
 						rBricks++;
@@ -488,19 +488,11 @@ public class GameHandeler : MonoBehaviour
 	}
 	
 	public int[] getNormalPowerups () {
-		object n = null;
-		
-		n = new int[]{1, 2, 3, 4};
-
-		return (int[]) n;
+		return new int[]{1, 2, 3, 4};
 	}
 	
 	public int[] getRarePowerups () {
-		object n = null;
-
-		n = new int[]{5, 6, 7, 8, 9, 10, 11, 12};
-
-		return (int[]) n;
+		return new int[]{5, 6, 7, 8, 9, 10, 11, 12};
 	}
 
 	public void playSound (int s) {
@@ -510,8 +502,8 @@ public class GameHandeler : MonoBehaviour
 
 	public void toggleMusic(bool b)
 	{
-		GameObject aListen = GameObject.Find("Sound");
-		Transform music = aListen.transform.Find("Music");
+		GameObject sound = GameObject.Find("Sound");
+		Transform music = sound.transform.Find("Music");
 		music.gameObject.SetActive(b);
 	}
 }

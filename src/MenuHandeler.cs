@@ -77,7 +77,7 @@ public class MenuHandeler: MonoBehaviour{
 		
 		//Initializing attributes
 		mState = MAIN_MENU;
-		mDifficulty = -1;
+		mDifficulty = NONE;
 		
 		//Initialising objects
 		mMainMenu = GameObject.Find("MainMenu");
@@ -111,26 +111,26 @@ public class MenuHandeler: MonoBehaviour{
 		changeMenu(MAIN_MENU,NONE);
 		
 		//Popups handler
-		int tempInt = mPreferences.getMenuTimesShowed();
+		int menuTimesShowed = mPreferences.getMenuTimesShowed();
 		// Popup cycle by menu count: 0 shows login, 3 shows rate, 5 shows purchase and resets to
 		// 1. A full-version player is reset to 1 at 3, so the purchase popup is never reached.
-		if(tempInt == 0){
+		if(menuTimesShowed == 0){
 			openLoginPopup(true);
-			mPreferences.setMenuTimesShowed(tempInt+1);
-		}else if(tempInt == 3){
+			mPreferences.setMenuTimesShowed(menuTimesShowed+1);
+		}else if(menuTimesShowed == 3){
 			if(!mPreferences.getHasRated())
 				openRatePopup(true);
 			if(!mPreferences.isFullVersion())
-				mPreferences.setMenuTimesShowed(tempInt+1);
+				mPreferences.setMenuTimesShowed(menuTimesShowed+1);
 			else
 				mPreferences.setMenuTimesShowed(1);
 			
-		}else if(tempInt == 5){
+		}else if(menuTimesShowed == 5){
 			if(!mPreferences.isFullVersion())
 				openPurchasePopup(true);
 			mPreferences.setMenuTimesShowed(1);
 		}else{
-			mPreferences.setMenuTimesShowed(tempInt+1);
+			mPreferences.setMenuTimesShowed(menuTimesShowed+1);
 		}
 
 		//Get the ad manager and request an add.
@@ -320,7 +320,7 @@ public class MenuHandeler: MonoBehaviour{
 	{
 		// The third index is the field: [d, i-1, 0] == 1 marks level i as completed, [d, i-1, 1]
 		// is passed to level i.
-		var previousLevel = mPreferences.getSavedData();
+		var savedData = mPreferences.getSavedData();
 		LevelObject tempLevel = null;
 		Vector3 sizes = new Vector3();
 		float startX;
@@ -346,7 +346,7 @@ public class MenuHandeler: MonoBehaviour{
 			sizes = tempLevel.collider.bounds.size;
 			tempLevel.transform.parent = mLevelHolder;
 			// Level 1 is always unlocked; level i unlocks when level i-1 (index i-2) is completed.
-			tempLevel.initialize(i,(i==1 || previousLevel[mDifficulty,i-2,0]==1),previousLevel[mDifficulty,i-1,1]);
+			tempLevel.initialize(i,(i==1 || savedData[mDifficulty,i-2,0]==1),savedData[mDifficulty,i-1,1]);
 			x+=sizes.x*1.05f;
 			// Overwritten on every pass, so only the last row counts: the negated starting z plus
 			// 0.6 tile depths, which becomes the upper scroll bound.
@@ -421,10 +421,10 @@ public class MenuHandeler: MonoBehaviour{
 			//Updating
 			currLevelText.text = "Level: "+mPreferences.getLastLevel(i);
 			currTimeText.text = "Time: "+mPreferences.getFormatedTime(mPreferences.getTotalTime(i));
-			var tempInt = mPreferences.getLevelRecord(i);
+			var levelRecord = mPreferences.getLevelRecord(i);
 			// Record 0 means no record and shows "-"; the cast to object lets both branches join
 			// the string.
-			recordLevelText.text = "Level: "+((tempInt!=0)?(object)tempInt:"-");
+			recordLevelText.text = "Level: "+((levelRecord!=0)?(object)levelRecord:"-");
 			recordTimeText.text = "Time: "+mPreferences.getFormatedTime(mPreferences.getTimeRecord(i));
 		}
 	}
@@ -438,17 +438,17 @@ public class MenuHandeler: MonoBehaviour{
 		
 		timeText.text = mPreferences.getFormatedTime(mPreferences.getTotalTime(mDifficulty));
 		// Easy always has at least 3 lives when its level menu opens.
-		if(mDifficulty==0 && mPreferences.getLife(mDifficulty)<3)
-			mPreferences.setLife(0, 3);
+		if(mDifficulty==EASY && mPreferences.getLife(mDifficulty)<3)
+			mPreferences.setLife(EASY, 3);
 		lifeText.text = ""+mPreferences.getLife(mDifficulty);
-		string tempString = null;
+		string difficultyName = null;
 		if(mDifficulty==EASY)
-			tempString = "Easy";
+			difficultyName = "Easy";
 		if(mDifficulty==MEDIUM)
-			tempString = "Normal";
+			difficultyName = "Normal";
 		if(mDifficulty==HARD)
-			tempString = "Hard";
-		difficultyText.text = tempString;
+			difficultyName = "Hard";
+		difficultyText.text = difficultyName;
 	}
 
 	//Option button pressed
