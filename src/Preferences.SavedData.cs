@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using UnityScript.Lang;
-using Boo.Lang.Runtime;
 
 public partial class Preferences : MonoBehaviour
 {
@@ -61,16 +60,16 @@ public partial class Preferences : MonoBehaviour
 		// The array is indexed as [difficulty, zero-based level, slot], where slot 0 is a
 		// completion flag (1 = done) and slot 1 is the best time. Storage keys follow the same
 		// pattern, so difficulty 1, level 5, slot 1 is stored under "1-4-1".
-		mSavedData = (int[,,])System.Array.CreateInstance(typeof(int), new int[]{3, getLevelAmount(), 2});
+		mSavedData = new int[3, getLevelAmount(), 2];
 		mLife = new int[3];
-		mHighscores = (int[,])System.Array.CreateInstance(typeof(int), new int[]{3, 2});
+		mHighscores = new int[3, 2];
 		{
-			for(int level = 0; (level < 3); level++)
+			for(int diff = 0; (diff < 3); diff++)
 			{
-				for(int game = 0; (game < getLevelAmount()); game++)
+				for(int lvl = 0; (lvl < getLevelAmount()); lvl++)
 				{
-					mSavedData[level, game, 0] = PlayerPrefs.GetInt((level + "-" + game + "-" + 0));
-					mSavedData[level, game, 1] = PlayerPrefs.GetInt((level + "-" + game + "-" + 1));
+					mSavedData[diff, lvl, 0] = PlayerPrefs.GetInt((diff + "-" + lvl + "-" + 0));
+					mSavedData[diff, lvl, 1] = PlayerPrefs.GetInt((diff + "-" + lvl + "-" + 1));
 				}
 			}
 		}
@@ -97,10 +96,10 @@ public partial class Preferences : MonoBehaviour
 		// The three sound flags are stored inverted: 0, including a missing key, means on, and 1
 		// means off. This makes sound default to enabled. The matching setters write the same
 		// inverted value.
-		mMusicActivated = ((PlayerPrefs.GetInt("music") != 0) ? false : true);
-		mSFXActivated = ((PlayerPrefs.GetInt("sfx") != 0) ? false : true);
-		mMasterSoundActivated = ((PlayerPrefs.GetInt("masterSound") != 0) ? false : true);
-		mHasRated = ((PlayerPrefs.GetInt("hasRated") == 1) ? true : false);
+		mMusicActivated = (PlayerPrefs.GetInt("music") == 0);
+		mSFXActivated = (PlayerPrefs.GetInt("sfx") == 0);
+		mMasterSoundActivated = (PlayerPrefs.GetInt("masterSound") == 0);
+		mHasRated = (PlayerPrefs.GetInt("hasRated") == 1);
 		mMenuTimesShowed = PlayerPrefs.GetInt("menushowed");
 	}
 
@@ -111,9 +110,8 @@ public partial class Preferences : MonoBehaviour
 
 	public virtual Array getLevel(int n)
 	{
-		object level = mLevels[(n - 1)];
 		// n is one-based, so level 1 reads mLevels[0].
-		return (level is Array) ? ((Array)level) : ((Array)RuntimeServices.Coerce(level, typeof(Array)));
+		return (Array)mLevels[(n - 1)];
 	}
 
 	public virtual int getLevelAmount()
@@ -292,24 +290,24 @@ public partial class Preferences : MonoBehaviour
 	/// Returns the elements of a that do not appear in b, in their original order. Duplicates in a
 	/// are kept, and each kept element is printed.
 	/// </summary>
-	public virtual int[] arrayUnion(int[] a, int[] b)
+	public virtual int[] arrayDifference(int[] a, int[] b)
 	{
 		print("s");
 		Array result = new Array();
 		{
 			for(int i = 0; (i < a.Length); i++)
 			{
-				bool contains = true;
+				bool notInB = true;
 				{
 					for(int j = 0; (j < b.Length); j++)
 					{
 						if((a[i] == b[j]))
 						{
-							contains = false;
+							notInB = false;
 						}
 					}
 				}
-				if(contains)
+				if(notInB)
 				{
 					print(a[i]);
 					result.Add(a[i]);
@@ -387,7 +385,7 @@ public partial class Preferences : MonoBehaviour
 	{
 		mHasRated = b;
 		// Unlike the sound flags, this flag stores 1 for true.
-		PlayerPrefs.SetInt("hasRated", (!(b)) ? 0 : 1);
+		PlayerPrefs.SetInt("hasRated", (b) ? 1 : 0);
 	}
 
 	public virtual bool getHasRated()
