@@ -28,11 +28,11 @@ public class ServerData : MonoBehaviour
 	IEnumerator GetAdsFlagCoroutine(WWW request)
 	{
 		yield return request;
-		string[] input = new string[]{"-:-"};
+		string[] separator = new string[]{"-:-"};
 		// Entries are separated by "-:-" and each entry splits into key and value on "-;-". For
 		// example, "bannerID-;-abc-:-useBanners-;-on" sets the banner ID to "abc" and enables
 		// banners.
-		string[] adsData = request.text.Split(input, System.StringSplitOptions.None);
+		string[] adsData = request.text.Split(separator, System.StringSplitOptions.None);
 		Load(adsData);
 
 	}
@@ -42,62 +42,56 @@ public class ServerData : MonoBehaviour
 		{
 			for(int i = 0; (i < data.Length); i++)
 			{
-				bool b = false;
-				string[] input = new string[]{"-;-"};
-				string[] data2 = data[i].Split(input, System.StringSplitOptions.None);
+				string[] separator = new string[]{"-;-"};
+				string[] entry = data[i].Split(separator, System.StringSplitOptions.None);
 				// Entries without a separator are skipped. An empty response yields one such
 				// entry, so nothing is set, but AdManager.Load still runs with its current values.
-				if((data2.Length < 2))
+				if((entry.Length < 2))
 				{
 					continue;
 				}
 				int parsed = 0;
-				if((data2[0] == "bannerID"))
+				if((entry[0] == "bannerID"))
 				{
-					a.mBannerID = data2[1];
+					a.mBannerID = entry[1];
 				}
-				if((data2[0] == "interstitialID"))
+				if((entry[0] == "interstitialID"))
 				{
-					a.mInterstitialID = data2[1];
+					a.mInterstitialID = entry[1];
 				}
-				if((data2[0] == "preloadInterstitial"))
+				if((entry[0] == "preloadInterstitial"))
 				{
 					// A flag becomes true only for the exact value "on". Any other value,
 					// including "On", sets it to false.
-					b = (data2[1] == "on");
-					a.mPreloadInterstitial = b;
+					a.mPreloadInterstitial = (entry[1] == "on");
 				}
-				if((data2[0] == "onlyMenuInterstitial"))
+				if((entry[0] == "onlyMenuInterstitial"))
 				{
-					b = ((data2[1] == "on"));
-					a.mOnlyMenuInterstitial = b;
+					a.mOnlyMenuInterstitial = (entry[1] == "on");
 				}
-				if((data2[0] == "useBanners"))
+				if((entry[0] == "useBanners"))
 				{
-					b = ((data2[1] == "on"));
-					a.mUseBannersAds = b;
+					a.mUseBannersAds = (entry[1] == "on");
 				}
-				if((data2[0] == "useInterstitials"))
+				if((entry[0] == "useInterstitials"))
 				{
-					b = ((data2[1] == "on"));
-					a.mUseInterstitial = b;
+					a.mUseInterstitial = (entry[1] == "on");
 				}
-				if((data2[0] == "useLimitedAds"))
+				if((entry[0] == "useLimitedAds"))
 				{
-					b = ((data2[1] == "on"));
-					a.mUseLimitedAds = b;
+					a.mUseLimitedAds = (entry[1] == "on");
 				}
 				// Numeric keys are assigned only when TryParse succeeds, so a malformed number
 				// leaves the field as it was.
-				if((data2[0] == "serverTime") && System.Int32.TryParse(data2[1], out parsed))
+				if((entry[0] == "serverTime") && System.Int32.TryParse(entry[1], out parsed))
 				{
 					a.mServerTime = parsed;
 				}
-				if((data2[0] == "limitedAdsAmount") && System.Int32.TryParse(data2[1], out parsed))
+				if((entry[0] == "limitedAdsAmount") && System.Int32.TryParse(entry[1], out parsed))
 				{
 					a.mLimitedAdsAmount = parsed;
 				}
-				if((data2[0] == "limitedAdsTime") && System.Int32.TryParse(data2[1], out parsed))
+				if((entry[0] == "limitedAdsTime") && System.Int32.TryParse(entry[1], out parsed))
 				{
 					a.mLimitedAdsTime = parsed;
 				}
