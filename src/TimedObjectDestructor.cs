@@ -19,7 +19,7 @@ public class TimedObjectDestructor : MonoBehaviour
 
 	public virtual void DestroyNow()
 	{
-		if((detachChildren == true))
+		if(detachChildren)
 		{
 			transform.DetachChildren();
 		}

@@ -1,4 +1,4 @@
-// One test for each of the game's jobs (shared/jobs.md), through the scenes as the example builds them.
+// One test for each of the game's jobs, through the scenes as the example builds them.
 using System;
 using System.Diagnostics;
 using System.IO;
